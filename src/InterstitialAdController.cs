@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InterstitialAdController : MonoBehaviour {
+
+	public GameObject interstitialAdPrefab;
+
+	private GameObject interstitialPanel;
+	private Image adImage;
+	private Button close;
+
+	public bool IsReady() {
+		return InterstitialAd.IsReady();
+	}
+
+	/// <summary>
+	/// Each call instantiates a new panel under the first Canvas found; a second Show before
+	/// closing loses the reference to the first.
+	/// </summary>
+	public void Show() {
+		Canvas c = FindObjectOfType<Canvas>();
+		interstitialPanel = Instantiate(interstitialAdPrefab) as GameObject;
+		interstitialPanel.transform.SetParent(c.gameObject.transform, false);
+
+		adImage = interstitialPanel.transform.Find("Image").GetComponent<Image>();
+		adImage.gameObject.AddComponent<Button>().onClick.AddListener(()=> {
+			OnAdClicked();
+		});
+
+		// Close is looked up as a child of Image, not of the panel root.
+		close = adImage.transform.Find("Close").gameObject.AddComponent<Button>();
+		close.onClick.AddListener (() => {
+			OnCloseClicked();
+		});
+
+		adImage.sprite = InterstitialAd.CreateSprite();
+
+		interstitialPanel.SetActive(true);
+	}
+
+	void OnAdClicked() {
+		Log.i("opening: "+AdsUtils.CreateStoreUrl(InterstitialAd.URL, "interstitialAd"));
+		Application.OpenURL(AdsUtils.CreateStoreUrl(InterstitialAd.URL, "interstitialAd"));
+		// Opening the store also closes the ad, so the native callback fires on both paths.
+		OnCloseClicked();
+	}
+
+	void OnCloseClicked() {
+		Destroy (interstitialPanel);
+		// Sent after the panel is destroyed so the native side resumes only once the ad is gone.
+		NativeHandler.SendCallback ();
+	}
+}
