@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using WebConfigurator;
 
 public class ExitPanel : MonoBehaviour {
 
@@ -18,7 +19,7 @@ public class ExitPanel : MonoBehaviour {
 	}
 
 	public bool IsReady() {
-		return InterstitialAd.IsReady();
+		return InterstitialAd.Instance.IsReady();
 	}
 
 	public void Show() {
@@ -31,9 +32,7 @@ public class ExitPanel : MonoBehaviour {
 	}
 
 	public void OnAdClicked() {
-		// Uses the web configuration's URL, not InterstitialAd.URL as the interstitial controller
-		// does.
-		Application.OpenURL(AdsUtils.CreateStoreUrl(WebConfigurator.Configuration().InterstitialAdUrl(), "exitPanel"));
+		Application.OpenURL(AdsUtils.CreateStoreUrl(WebConfigurator.WebConfigurator.Instance.InterstitialStoreUrl, "exitPanel"));
 	}
 
 	public void Close() {

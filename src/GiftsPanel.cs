@@ -47,7 +47,7 @@ public class GiftsPanel : MonoBehaviour {
 		Log.i("opening a reward: " + coins);
 		rewardingActive = true;
 		rewardCoins = coins;
-		Application.OpenURL(WebConfigurator.Instance.VideoUrl);
+		Application.OpenURL(WebConfigurator.WebConfigurator.Instance.VideoUrl);
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using WebConfigurator;
 
 public class InterstitialAdController : MonoBehaviour {
 
@@ -10,7 +11,7 @@ public class InterstitialAdController : MonoBehaviour {
 	private Button close;
 
 	public bool IsReady() {
-		return InterstitialAd.IsReady();
+		return InterstitialAd.Instance.IsReady();
 	}
 
 	/// <summary>
@@ -39,8 +40,8 @@ public class InterstitialAdController : MonoBehaviour {
 	}
 
 	void OnAdClicked() {
-		Log.i("opening: "+AdsUtils.CreateStoreUrl(InterstitialAd.URL, "interstitialAd"));
-		Application.OpenURL(AdsUtils.CreateStoreUrl(InterstitialAd.URL, "interstitialAd"));
+		Log.i("opening: "+AdsUtils.CreateStoreUrl(WebConfigurator.WebConfigurator.Instance.InterstitialStoreUrl, "interstitialAd"));
+		Application.OpenURL(AdsUtils.CreateStoreUrl(WebConfigurator.WebConfigurator.Instance.InterstitialStoreUrl, "interstitialAd"));
 		// Opening the store also closes the ad, so the native callback fires on both paths.
 		OnCloseClicked();
 	}

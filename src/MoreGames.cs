@@ -5,7 +5,7 @@ public class MoreGames : MonoBehaviour {
 
 	void Start () {
 		// A null store URL hides the button; a listener is only added when a URL exists.
-		if(WebConfigurator.Instance.MoreGamesStoreUrl == null) {
+		if(WebConfigurator.WebConfigurator.Instance.MoreGamesStoreUrl == null) {
 			gameObject.SetActive (false);
 		}
 		else
@@ -16,6 +16,6 @@ public class MoreGames : MonoBehaviour {
 
 	public void OnClick()
 	{
-		NativeHandler.ToURL(WebConfigurator.Instance.MoreGamesStoreUrl);
+		NativeHandler.ToURL(WebConfigurator.WebConfigurator.Instance.MoreGamesStoreUrl);
 	}
 }

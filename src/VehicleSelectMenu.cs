@@ -97,7 +97,7 @@ public class VehicleSelectMenu : MonoBehaviour
 
 	public void OnMoreGamesClicked()
 	{
-		NativeHandler.ToURL(WebConfigurator.Instance.MoreGamesStoreUrl);
+		NativeHandler.ToURL(WebConfigurator.WebConfigurator.Instance.MoreGamesStoreUrl);
 	}
 
 	public void OnPurchaseCompleted()

@@ -73,7 +73,7 @@ namespace WebConfigurator
             panelInterstitial.gameObject.SetActive(false);
         }
 
-        private static Sprite CreateSprite()
+        public static Sprite CreateSprite()
         {
             if (File.Exists(WebConfigurator.Instance.InterstitialImagePath))
             {

@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using WebConfigurator;
 
-public class MainMenu : MonoBehaviour {
+public class MainMenuController : MonoBehaviour {
 
 	public GameObject settings;
 	public UISteeringOption steeringOptions;
@@ -13,6 +14,7 @@ public class MainMenu : MonoBehaviour {
 	public GameObject shopPanel;
 	public GameObject exitInterstitial;
 	public GameObject restorePurchasesButton;
+	public Text lblMoney;
 
 	void Awake()
 	{
@@ -24,6 +26,7 @@ public class MainMenu : MonoBehaviour {
 		// About half of menu loads show the more-games bubble.
 		bool show = Random.Range(0, 100) < 50 ? true : false;
 		moreGamesBubble.SetActive(show);
+		UpdateMoney();
 
 		if(PrefsHelper.GetBool("player_music", false))
 		{
@@ -85,7 +88,7 @@ public class MainMenu : MonoBehaviour {
 	public void OnMoreGamesClicked()
 	{
 		moreGamesBubble.SetActive(false);
-		NativeHandler.ToURL(WebConfigurator.Instance.MoreGamesStoreUrl);
+		NativeHandler.ToURL(WebConfigurator.WebConfigurator.Instance.MoreGamesStoreUrl);
 	}
 
 	public void OnSettingsClicked()
@@ -149,6 +152,11 @@ public class MainMenu : MonoBehaviour {
 				player.Stop();
 			}
 		}
+	}
+
+	public void UpdateMoney()
+	{
+		lblMoney.text = "" + PrefsHelper.GetMoney();
 	}
 
 	public void OnGiftsClicked()
