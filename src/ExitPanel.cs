@@ -16,6 +16,10 @@ public class ExitPanel : MonoBehaviour {
 		btnClose.onClick.AddListener(()=>{
 			Close();
 		});
+
+		adImage.GetComponent<Button>().onClick.AddListener(()=>{
+			OnAdClicked();
+		});
 	}
 
 	public bool IsReady() {
@@ -25,10 +29,6 @@ public class ExitPanel : MonoBehaviour {
 	public void Show() {
 		gameObject.SetActive(true);
 		adImage.sprite = InterstitialAd.CreateSprite();
-		// Each Show adds another listener, so after n shows one tap opens the store n times.
-		adImage.GetComponent<Button>().onClick.AddListener(()=>{
-			OnAdClicked();
-		});
 	}
 
 	public void OnAdClicked() {

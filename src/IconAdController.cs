@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.IO;
 
 public class IconAdController : MonoBehaviour {
 
@@ -12,6 +13,21 @@ public class IconAdController : MonoBehaviour {
 		});
 	}
 		
+	void OnEnable() {
+		WebConfigurator.WebConfigurator.onBannerAdLoaded += OnBannerAdLoaded;
+	}
+
+	void OnDisable() {
+		WebConfigurator.WebConfigurator.onBannerAdLoaded -= OnBannerAdLoaded;
+	}
+
+	// The icon ad is the banner that the web configuration loaded.
+	void OnBannerAdLoaded() {
+		IconAd.URL = WebConfigurator.WebConfigurator.Instance.BannerStoreUrl;
+		IconAd.IMAGE_NAME = Path.GetFileName(WebConfigurator.WebConfigurator.Instance.BannerImagePath);
+		OnIconAdReady();
+	}
+
 	// Use this for initialization
 	void Start () {
 		iconImage.gameObject.SetActive(false);

@@ -29,7 +29,7 @@ namespace UnityEngine
 
         static GameObject Clone(GameObject source, Transform parent)
         {
-            var copy = new GameObject(source.name) { activeSelf = source.activeSelf };
+            var copy = new GameObject(source.name + (parent == null ? "(Clone)" : "")) { activeSelf = source.activeSelf };
             copy.transform.SetParent(parent);
             foreach (var c in source.components.Skip(1))
             {
