@@ -78,12 +78,13 @@ public class MenuTests : GameTest
         Assert.False(Shown("Canvas/MoreGames"));
         Run("tap Canvas/Web");
         Assert.Equal("http://ixmelix.example?os=android", LastUrl);
+        LoadScene(0);
+        Run("tap Canvas/MoreGames");
+        Assert.Equal("https://play.google.com/store/apps/details?id=com.ixmelix.racer.motofighter3d", LastUrl);
+        Engine.Lines.Clear();
         LoadUntilTheBubbleShows();
         Run("tap Canvas/MoreGamesBubble");
         Assert.False(Shown("Canvas/MoreGamesBubble"));
-        Assert.Equal("https://play.google.com/store/apps/details?id=com.ixmelix.racer.motofighter3d", LastUrl);
-        Engine.Lines.Clear();
-        Run("tap Canvas/MoreGames");
         Assert.Equal("https://play.google.com/store/apps/details?id=com.ixmelix.racer.motofighter3d", LastUrl);
     }
 

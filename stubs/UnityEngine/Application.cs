@@ -66,14 +66,11 @@ namespace UnityEngine
 
     public struct Vector2
     {
-        public float x, y;
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2();
     }
 
     public struct Vector3
     {
-        public float x, y, z;
         public static Vector3 zero => new Vector3();
     }
 

@@ -35,6 +35,7 @@ namespace UnityEngine
             {
                 var k = (Component)c.MemberwiseClone();
                 k.gameObject = copy;
+                if (k is MonoBehaviour m) m.awoken = m.started = false;
                 copy.components.Add(k);
             }
             foreach (var child in source.transform.children) Clone(child.gameObject, copy.transform);
