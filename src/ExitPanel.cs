@@ -28,6 +28,9 @@ public class ExitPanel : MonoBehaviour {
 
 	public void Show() {
 		gameObject.SetActive(true);
+		if(adImage.sprite != null) {
+			Destroy(adImage.sprite.texture);
+		}
 		adImage.sprite = InterstitialAd.CreateSprite();
 	}
 

@@ -12,6 +12,7 @@ public class GiftsPanel : MonoBehaviour {
 	public void Show()
 	{
 		gameObject.SetActive(true);
+		RefreshPanelUI();
 	}
 
 	public void Close()
@@ -45,7 +46,7 @@ public class GiftsPanel : MonoBehaviour {
 	public void RewardYoutube(int coins)
 	{
 		Log.i("opening a reward: " + coins);
-		rewardingActive = true;
+		rewardingActive = !string.IsNullOrEmpty(WebConfigurator.WebConfigurator.Instance.VideoUrl);
 		rewardCoins = coins;
 		Application.OpenURL(WebConfigurator.WebConfigurator.Instance.VideoUrl);
 	}

@@ -16,11 +16,9 @@ public class IconAd {
 	public static Sprite CreateSprite() {
 		if (File.Exists(ImagePath())) {
 			var bytes = File.ReadAllBytes(ImagePath());
-			// LoadImage replaces the 480x320 size with the decoded image size, but the sprite rect
-			// below stays 480x320.
 			var tex = new Texture2D(480, 320);
 			tex.LoadImage(bytes);
-			return Sprite.Create(tex, new Rect(0f,0f, 480, 320), Vector2.zero);
+			return Sprite.Create(tex, new Rect(0f,0f, tex.width, tex.height), Vector2.zero);
 		} 
 
 		return null;

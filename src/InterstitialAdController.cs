@@ -47,6 +47,9 @@ public class InterstitialAdController : MonoBehaviour {
 	}
 
 	void OnCloseClicked() {
+		if(adImage.sprite != null) {
+			Destroy (adImage.sprite.texture);
+		}
 		Destroy (interstitialPanel);
 		// Sent after the panel is destroyed so the native side resumes only once the ad is gone.
 		NativeHandler.SendCallback ();

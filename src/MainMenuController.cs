@@ -106,8 +106,8 @@ public class MainMenuController : MonoBehaviour {
 				musicToggle.isOn = PrefsHelper.GetBool("player_music", IS_MUSIC_ON);
 			}
 			settings.SetActive(true);
-			// The panel is shown first, then its alpha is nudged one small step toward zero.
-			settings.GetComponent<CanvasGroup>().alpha = Mathf.Lerp(settings.GetComponent<CanvasGroup>().alpha, 0, Time.deltaTime * 1.1f);
+			// The panel is shown first, then its alpha is nudged one small step toward fully shown.
+			settings.GetComponent<CanvasGroup>().alpha = Mathf.Lerp(settings.GetComponent<CanvasGroup>().alpha, 1, Time.deltaTime * 1.1f);
 		}
 	}
 

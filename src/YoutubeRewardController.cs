@@ -24,7 +24,7 @@ public class YoutubeRewardController : MonoBehaviour
 
     public void OnYoutubeClicked()
     {
-        rewardPending = true;
+        rewardPending = !string.IsNullOrEmpty(WebConfigurator.WebConfigurator.Instance.VideoUrl);
         Application.OpenURL(WebConfigurator.WebConfigurator.Instance.VideoUrl);
     }
 

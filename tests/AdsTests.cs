@@ -16,7 +16,10 @@ public class AdsTests : GameTest
     [Fact]
     public void ConfigurationIsAppliedAndAnUpdateOffered()
     {
+        int interstitialsLoaded = 0;
+        Config.onInterstitialAdLoaded += () => interstitialsLoaded++;
         Launch();
+        Assert.Equal(1, interstitialsLoaded);
         var config = Config.Instance;
         Assert.Contains(ServerLog, line => line.Contains("GET http://config-server.example/apps/webconfigurator/android/api_v3.php?app=com.ixmelix.racer.moto3d&v=37 "));
         Assert.Equal(new[] { 1, 3, 1, 2, 3 }, new[] { config.menuBreak, config.gameEnterBreak, config.gameBreak, config.gameExitBreak, config.menuExitBreak });

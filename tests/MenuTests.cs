@@ -102,6 +102,9 @@ public class MenuTests : GameTest
         Assert.Equal("https://www.youtube.com/watch?v=VIDEO_ID", LastUrl);
         Run("focus on");
         Assert.Equal("1500", TextOf("Canvas/Money"));
+        LoadScene(0);
+        Run("tap Canvas/Gifts", "tap Canvas/GiftsPanel/Subscribe", "focus on");
+        Assert.Equal("1500", TextOf("Canvas/Money"));
     }
 
     [Fact]

@@ -35,7 +35,7 @@ namespace WebConfigurator
                 Texture2D tex = new Texture2D(BannerAd.WIDTH, BannerAd.HEIGHT);
                 tex.LoadImage(bytes);
 
-                return Sprite.Create(tex, new Rect(0, 0, BannerAd.WIDTH, BannerAd.HEIGHT), new Vector2());
+                return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2());
             }
 
             return null;

@@ -44,11 +44,16 @@ namespace WebConfigurator
                 return false;
             }
 
-            return !string.IsNullOrEmpty(WebConfigurator.Instance.InterstitialImagePath) && !string.IsNullOrEmpty(WebConfigurator.Instance.InterstitialImagePath);
+            return !string.IsNullOrEmpty(WebConfigurator.Instance.InterstitialImagePath) && !string.IsNullOrEmpty(WebConfigurator.Instance.InterstitialStoreUrl);
         }
 
         public void ShowAd()
         {
+            if (_adImage.sprite != null)
+            {
+                Destroy(_adImage.sprite.texture);
+            }
+
             _adImage.sprite = CreateSprite();
             panelInterstitial.gameObject.SetActive(true);
         }
@@ -81,7 +86,7 @@ namespace WebConfigurator
                 Texture2D tex = new Texture2D(WIDTH, HEIGHT);
                 tex.LoadImage(bytes);
 
-                return Sprite.Create(tex, new Rect(0, 0, WIDTH, HEIGHT), new Vector2());
+                return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2());
             }
 
             return null;

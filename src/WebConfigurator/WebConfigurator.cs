@@ -51,6 +51,7 @@ namespace WebConfigurator
         private WebConfiguration _configuration;
 
         private bool _isLoaded = false;
+        private bool _isLoading = false;
 
         private void Awake()
         {
@@ -80,10 +81,12 @@ namespace WebConfigurator
 
         IEnumerator Start()
         {
-            if (_isLoaded)
+            if (_isLoaded || _isLoading)
             {
                 yield break;
             }
+
+            _isLoading = true;
 
             Log("starting WebConfigurator with package com.ixmelix.racer.moto3d");
 
@@ -101,6 +104,8 @@ namespace WebConfigurator
             WWW www = new WWW(apiUrl);
 
             yield return www;
+
+            _isLoading = false;
 
             if (www.error == null)
             {
@@ -272,6 +277,11 @@ namespace WebConfigurator
                 Log("interstitial exists. no need to download. " + adPath);
                 InterstitialImagePath = adPath;
 
+                if (onInterstitialAdLoaded != null)
+                {
+                    onInterstitialAdLoaded();
+                }
+
                 yield break;
             }
 
@@ -294,6 +304,14 @@ namespace WebConfigurator
                 }
 
                 Log("interstitial downloaded to: " + InterstitialImagePath);
+
+                if (InterstitialImagePath != null)
+                {
+                    if (onInterstitialAdLoaded != null)
+                    {
+                        onInterstitialAdLoaded();
+                    }
+                }
             }
             else
             {

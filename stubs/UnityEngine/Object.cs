@@ -45,6 +45,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             if (obj == null) return;
+            if (!(obj is GameObject || obj is Component)) { obj.destroyed = true; return; }
             var go = obj as GameObject;
             var components = go != null ? go.Subtree().SelectMany(g => g.components).ToList() : new List<Component> { (Component)obj };
             foreach (var m in components.OfType<MonoBehaviour>().Where(m => m.awoken))
