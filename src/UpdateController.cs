@@ -30,7 +30,7 @@ public class UpdateController : MonoBehaviour
 
     public void OnUpdateClicked()
     {
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.ixmelix.racer.moto3d");
+        Application.OpenURL(GameSettings.storeUrl);
     }
 
     public void OnCloseClicked()

@@ -88,15 +88,15 @@ namespace WebConfigurator
 
             _isLoading = true;
 
-            Log("starting WebConfigurator with package com.ixmelix.racer.moto3d");
+            Log("starting WebConfigurator with package " + GameSettings.identifier);
 
             _configuration = WebConfiguration.Create();
 
             string apiUrl = new StringBuilder(WEB_CONFIGURATION_URL)
                 .Append("?app=")
-                .Append("com.ixmelix.racer.moto3d")
+                .Append(GameSettings.identifier)
                 .Append("&v=")
-                .Append(37)
+                .Append(GameSettings.version)
                 .ToString();
 
             Log("calling API: " + apiUrl);
@@ -138,9 +138,9 @@ namespace WebConfigurator
             menuExitBreak = _configuration.menuExitBreak;
 
 
-            Log("comparing game version. my="+37+", current="+_configuration.currentVersion);
+            Log("comparing game version. my="+GameSettings.version+", current="+_configuration.currentVersion);
 
-            if (_configuration.currentVersion > 37)
+            if (_configuration.currentVersion > GameSettings.version)
             {
                 Log("update available. firing event");
 
