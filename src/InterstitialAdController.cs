@@ -20,7 +20,7 @@ public class InterstitialAdController : MonoBehaviour {
 	/// </summary>
 	public void Show() {
 		Canvas c = FindObjectOfType<Canvas>();
-		interstitialPanel = Instantiate(interstitialAdPrefab) as GameObject;
+		interstitialPanel = Instantiate(interstitialAdPrefab);
 		interstitialPanel.transform.SetParent(c.gameObject.transform, false);
 
 		adImage = interstitialPanel.transform.Find("Image").GetComponent<Image>();

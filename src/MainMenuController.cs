@@ -24,7 +24,7 @@ public class MainMenuController : MonoBehaviour {
 	void Start () {
 		Time.timeScale = 1;
 		// About half of menu loads show the more-games bubble.
-		bool show = Random.Range(0, 100) < 50 ? true : false;
+		bool show = Random.Range(0, 100) < 50;
 		moreGamesBubble.SetActive(show);
 		UpdateMoney();
 
@@ -81,8 +81,7 @@ public class MainMenuController : MonoBehaviour {
 
 	public void OnWebClicked()
 	{
-		string platform = "android";
-		Application.OpenURL("http://ixmelix.example?os=" + platform);
+		Application.OpenURL("http://ixmelix.example?os=android");
 	}
 
 	public void OnMoreGamesClicked()

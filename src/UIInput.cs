@@ -21,8 +21,8 @@ public class UIInputControl : MonoBehaviour, IPointerEnterHandler, IPointerExitH
 		case Type.THROTTLE:			UIInput.INPUTThrottle		= (isPressed ? 1 : 0);      break;
 		case Type.BRAKE:			UIInput.INPUTBrake			= (isPressed ? 1 : 0);      break;
 		case Type.HANDBRAKE:		UIInput.INPUTHandbrake		= (isPressed ? 1 : 0);      break;
-		case Type.LEFT:				UIInput.INPUTLeft			= (isPressed ? true : false);        break;
-		case Type.RIGHT:			UIInput.INPUTRight			= (isPressed ? true : false);        break;
+		case Type.LEFT:				UIInput.INPUTLeft			= isPressed;        break;
+		case Type.RIGHT:			UIInput.INPUTRight			= isPressed;        break;
 		}
 	}
 

@@ -28,11 +28,8 @@ namespace WebConfigurator
 
         private void Awake()
         {
-            Transform t1 = transform.Find("BannerImage");
-            Transform t2 = transform.Find("BannerVideo");
-
-            _bannerImage = t1.GetComponent<BannerImage>();
-            _bannerVideo = t2.GetComponent<BannerVideo>();
+            _bannerImage = transform.Find("BannerImage").GetComponent<BannerImage>();
+            _bannerVideo = transform.Find("BannerVideo").GetComponent<BannerVideo>();
         }
 
         void Start()

@@ -18,7 +18,7 @@ namespace WebConfigurator
 
         public void ShowAd()
         {
-            _adImage.sprite = CreateSprite();;
+            _adImage.sprite = CreateSprite();
             gameObject.SetActive(true);
         }
 

@@ -229,9 +229,7 @@ namespace WebConfigurator
 
             if (www.error == null)
             {
-                bool r = SaveTextureToFile(www.bytes, adPath);
-
-                if (r)
+                if (SaveTextureToFile(www.bytes, adPath))
                 {
                     BannerImagePath = adPath;
                 }
@@ -293,9 +291,7 @@ namespace WebConfigurator
 
             if (www.error == null)
             {
-                bool r = SaveTextureToFile(www.bytes, adPath);
-
-                if (r)
+                if (SaveTextureToFile(www.bytes, adPath))
                 {
                     InterstitialImagePath = adPath;
                 }else
